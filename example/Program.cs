@@ -28,7 +28,7 @@ public static class Program
         Engine.LoadLevel(level);
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
-            Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            Run(line);
     }
 
     static void Frame()
@@ -38,8 +38,10 @@ public static class Program
             Console.WriteLine("quit");
     }
 
-    static void Run(string[] words)
+    /// <summary>Runs one command line.</summary>
+    public static void Run(string line)
     {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return;
         var arg = words.Length > 1 ? words[1] : "";
@@ -88,7 +90,7 @@ public static class Program
         Console.WriteLine("unknown command: " + string.Join(" ", words));
     }
 
-    static GameObject Find(string name)
+    public static GameObject Find(string name)
     {
         var found = Engine.gameObjects.FirstOrDefault(go => go.name == name && go.active);
         if (found == null)

@@ -42,6 +42,7 @@ public static class Scenes
         var go = new GameObject(name);
         go.transform.parent = parent;
         go.transform.localPosition = position;
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 
@@ -164,8 +165,8 @@ public static class Scenes
         var boundary = Make("Boundary", car.transform, Vector3.zero);
         Box(boundary, new Vector3(1.8f, 1, 3.2f), true);
         boundary.AddComponent<BoundaryColliderScript>();
-        var wheelTrigger = Make("WheelTrigger", car.transform, new Vector3(-0.8f, -0.6f, 1.2f));
-        Box(wheelTrigger, new Vector3(0.4f, 0.6f, 0.6f), true);
+        var wheelTrigger = Make("WheelTrigger", car.transform, new Vector3(-0.8f, -0.9f, 1.2f));
+        Box(wheelTrigger, new Vector3(0.4f, 0.4f, 0.6f), true);
         wheelTrigger.AddComponent<WheelTrigger>();
         var shell = Make("Car01", car.transform, Vector3.zero);
         shell.AddComponent<MeshRenderer>();
@@ -318,8 +319,8 @@ public static class Scenes
                 Set(car, "maxAngle", 1);
             if (name == "PhCarController_Scene34")
             {
-                car.rigidbody.mass = 1000;
-                Set(car, "torque", 1000);
+                car.rigidbody.mass = 400;
+                Set(car, "torque", 400);
             }
         }
         var camera = MakeCamera(new Vector3(0, 30, -30), Vector3.zero);

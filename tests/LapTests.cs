@@ -5,49 +5,36 @@ using Xunit;
 
 public class LapTests
 {
-    static GameObject Box(string name, string tag, float z)
+    [Fact]
+    public void ALapCountsAtTheFinishLineOnlyWhenEveryCheckpointWasPassed()
     {
-        var go = new GameObject(name);
-        go.tag = tag;
-        go.transform.position = new Vector3(0, 0, z);
-        go.AddComponent<Collider>().isTrigger = true;
-        return go;
+        Host.Load(1);
+        Host.Run("wait 0.02");
+        var laps = Host.Get<CheckpointsController>("Car1");
+        Host.Visit("Car1", "Checkpoint1", "Checkpoint3", "FinishLine");
+        Assert.Equal(0, laps.round);
+        Host.Visit("Car1", "Checkpoint2", "FinishLine");
+        Assert.Equal(1, laps.round);
+        Host.Visit("Car1", "Checkpoint1", "FinishLine");
+        Assert.Equal(1, laps.round);
     }
 
     [Fact]
-    public void AFullLapCountsAndALapThatSkipsACheckpointDoesNot()
+    public void TheThirdLapFinishesAndSteeringEndsHalfASecondLater()
     {
-        CheckpointsController lap = null;
-        Transform car = null;
-        Engine.SceneLoader = n =>
-        {
-            var checkpoints = new GameObject("Checkpoints");
-            Box("C1", "Checkpoint", 10).transform.parent = checkpoints.transform;
-            Box("C2", "Checkpoint", 20).transform.parent = checkpoints.transform;
-            var finish = Box("Finish", "FinishLine", 30);
-            var body = new GameObject("Car");
-            body.AddComponent<Rigidbody>();
-            body.AddComponent<Collider>();
-            lap = body.AddComponent<CheckpointsController>();
-            lap.checkpoints = new UnityScript.Lang.Array();
-            foreach (Transform t in checkpoints.transform)
-                lap.checkpoints.push(t);
-            lap.finishLine = finish;
-            car = body.transform;
-        };
-        Time.timeScale = 1;
-        Engine.LoadLevel(0);
-        foreach (var z in new[] { 10f, 5, 20, 5, 30, 5 })
-        {
-            car.position = new Vector3(0, 0, z);
-            Engine.Frame(0.02f);
-        }
-        Assert.Equal(1, lap.round);
-        foreach (var z in new[] { 10f, 5, 30, 5 })
-        {
-            car.position = new Vector3(0, 0, z);
-            Engine.Frame(0.02f);
-        }
-        Assert.Equal(1, lap.round);
+        Host.Load(1);
+        Host.Run("wait 0.02");
+        var laps = Host.Get<CheckpointsController>("Car1");
+        laps.round = 1;
+        Host.Visit("Car1", "Checkpoint1", "Checkpoint2", "Checkpoint3", "FinishLine");
+        Assert.False(laps.finished);
+        Host.Visit("Car1", "Checkpoint1", "Checkpoint2", "Checkpoint3", "FinishLine");
+        Assert.True(laps.finished);
+        Host.RaceWait(0.4f);
+        Assert.True(laps.steerable);
+        Host.Visit("Car1", "Checkpoint1", "Checkpoint2", "Checkpoint3", "FinishLine");
+        Assert.Equal(4, laps.round);
+        Host.RaceWait(0.2f);
+        Assert.False(laps.steerable);
     }
 }

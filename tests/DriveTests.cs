@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class DriveTests
+{
+    [Fact]
+    public void TheDebugButtonLogsAClick()
+    {
+        Host.Drive("PhCarController");
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        Host.Run("click InGameGui");
+        Console.SetOut(console);
+        Assert.Contains("You clicked the button!", output.ToString());
+    }
+
+    [Fact]
+    public void ResumeRunsTimeAt1Point2AndHidesThePauseMenu()
+    {
+        Host.Drive("PhCarControllerArcade");
+        Host.Run("click Pause", "click Resume");
+        Assert.Equal(1.2f, Time.timeScale);
+        Assert.False(Host.Obj("Resume").activeSelf || Host.Obj("Leave").activeSelf || Host.Obj("Restart").activeSelf);
+        Assert.True(Host.Obj("Pause").activeSelf);
+    }
+
+    [Fact]
+    public void TheCentreOfMassIsTheReferenceChildsPosition()
+    {
+        Host.Drive("PhCarController");
+        Host.Child("PlayerCar", "CenterOfMass").transform.localPosition = new Vector3(0, -0.5f, 0.3f);
+        Host.Run("wait 0.02");
+        Assert.Equal(new Vector3(0, -0.5f, 0.3f), Host.Obj("PlayerCar").GetComponent<Rigidbody>().centerOfMass);
+    }
+
+    /// <summary>How far right of its start the car heads, drives and points its front wheels.</summary>
+    static float Rightward(string car, Vector3 start)
+    {
+        var body = Host.Obj(car).transform;
+        return Vector3.Dot(Vector3.right, body.forward + Host.Child(car, "WheelFL").transform.forward + (body.position - start) / 10);
+    }
+
+    [Fact]
+    public void EachControllerSteersRightOfLeftAndItsAICarHeadsForItsWaypoint()
+    {
+        foreach (var name in Scenes.Controllers)
+        {
+            if (name == "PhCarControllerScene38bak1")
+                continue;
+            var steered = new float[2];
+            foreach (var side in new[] { 0, 1 })
+            {
+                Host.Drive(name);
+                Host.Run(side == 0 ? "key left" : "key right", "wait 1");
+                steered[side] = Rightward("PlayerCar", Vector3.zero);
+                if (Host.Obj("AICar") != null)
+                    Assert.True(Rightward("AICar", new Vector3(-6, 1, 0)) > 0.1f, name + " AI");
+            }
+            Assert.True(steered[1] > steered[0] + 0.2f, name + ": " + steered[0] + " " + steered[1]);
+        }
+    }
+
+    [Fact]
+    public void Scene38bak1TiltsTheCarToTheGroundAndPushesItAhead()
+    {
+        Host.Drive("PhCarControllerScene38bak1");
+        var car = Host.Obj("PlayerCar").transform;
+        car.rotation = Quaternion.AngleAxis(20, Vector3.forward);
+        Host.Run("key right", "wait 1");
+        Assert.True(Vector3.Dot(car.up, Vector3.up) > 0.99f);
+        Assert.True(car.position.z > 1);
+        Assert.Equal(0, car.position.x, 1);
+    }
+}
