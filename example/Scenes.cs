@@ -159,7 +159,7 @@ public static class Scenes
             var shown = Make("VisualWheel" + wheelNames[i], visual.transform, at);
             shown.AddComponent<MeshRenderer>();
             Set(visual, "viWheel" + new[] { "FrontLeft", "FrontRight", "RearLeft", "RearRight" }[i], shown.transform);
-            Make("Tyre" + wheelNames[i], visual.transform, at).AddComponent<AttachWheelCollider>().wc2 = wheels[i];
+            Make("Tyre" + wheelNames[i], car.transform, at).AddComponent<AttachWheelCollider>().wc2 = wheels[i];
         }
         var bumpers = new[] { Wheel("BumperWheelFront", car.transform, new Vector3(0, 0.3f, 1.5f), true), Wheel("BumperWheelBack", car.transform, new Vector3(0, 0.3f, -1.5f), true) };
         var boundary = Make("Boundary", car.transform, Vector3.zero);

@@ -293,7 +293,7 @@ public class RaceTests
         Host.Run("wait 0.02");
         Near(car.position, body.position, 0.01f);
         Near(car.position, visual.position, 0.01f);
-        var wheels = visual.Cast<Transform>().ToArray();
+        var wheels = visual.Cast<Transform>().Concat(car.Cast<Transform>()).ToArray();
         Assert.Equal(0.3f, wheels.First(w => w.name == "VisualWheelFL").position.y, 2);
         Assert.Equal(0.3f, wheels.First(w => w.name == "TyreRR").position.y, 2);
         Assert.Equal(0.5f, Vector3.Dot(wheels.First(w => w.name == "VisualWheelFR").forward, car.right), 2);

@@ -85,7 +85,7 @@ namespace UnityEngine
         {
             foreach (var b in Live())
             {
-                if (!b.gameObject.active || !b.enabled || !components.Contains(b))
+                if (!b.gameObject.active || !b.enabled)
                     continue;
                 Begin(b);
                 Call(b, message);

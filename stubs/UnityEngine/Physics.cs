@@ -17,7 +17,7 @@ namespace UnityEngine
         internal Vector3 torque;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
+        internal Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
         public void AddForceAtPosition(Vector3 f, Vector3 at)
         {
@@ -74,7 +74,7 @@ namespace UnityEngine
 
         internal bool live { get { return enabled && gameObject.active; } }
 
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
