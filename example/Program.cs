@@ -19,7 +19,8 @@ public static class Program
             Scenes.Build(n);
             Console.WriteLine("level " + n + " loaded");
         };
-        var level = args.Length == 0 ? 0 : args[0] == "drive" && args.Length > 1 ? 3 + Array.IndexOf(Scenes.Controllers, args[1]) : int.Parse(args[0]);
+        var drive = args.Length > 1 ? Array.IndexOf(Scenes.Controllers, args[1]) : -1;
+        var level = args.Length == 0 ? 0 : args[0] != "drive" ? int.Parse(args[0]) : drive < 0 ? -1 : 3 + drive;
         if (level < 0 || level > 2 + Scenes.Controllers.Length)
         {
             Console.WriteLine("unknown scene; drive takes one of: " + string.Join(" ", Scenes.Controllers));
