@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         public static Action<int> SceneLoader;
         public static readonly List<GameObject> gameObjects = new List<GameObject>();
-        public static readonly List<Component> components = new List<Component>();
+        internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static int pendingLevel = -1;
         public static bool quit;
