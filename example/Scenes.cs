@@ -142,7 +142,7 @@ public static class Scenes
         car.transform.rotation = Quaternion.LookRotation(heading, Vector3.up);
         car.AddComponent<Rigidbody>().mass = 10;
         var body = Box(car, new Vector3(1.6f, 0.6f, 3), true);
-        var com = Make("CenterOfMass", car.transform, Vector3.zero).transform;
+        var com = Make("CenterOfMass", car.transform, new Vector3(0, 0, 0.2f)).transform;
         car.AddComponent<CenterOfMass>().referenceCenterOfMass = com;
         var wheelNames = new[] { "FL", "FR", "RL", "RR" };
         var wheels = new WheelCollider[4];
@@ -181,7 +181,7 @@ public static class Scenes
             "allBumpers", bumpers, "collBumpers", new GameObject[0],
             "wheels", Make("Wheels", car.transform, Vector3.zero), "arcade", Make("Arcade", car.transform, Vector3.zero),
             "lookAtTransform", Make(name + "LookAt", null, position).transform,
-            "maxAngle", 80, "forwardForce", 5000, "maxSpeed", 10, "torque", 30, "steerAngle", 30, "lookAtLerp", 5,
+            "maxAngle", 80, "forwardForce", 5000, "maxSpeed", 10, "torque", 30, "steerAngle", 40, "lookAtLerp", 5,
             "left", 2000, "forward", 5000, "rotation", 1
         };
         var controller = (MonoBehaviour)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(controllerType).Invoke(car, null);
@@ -232,6 +232,7 @@ public static class Scenes
         {
             var car = Car("Car" + i, cars.transform, start + ahead * (6 - 4 * (i / 2)) + side * (i % 2 == 0 ? -1.5f : 1.5f), ahead, typeof(PhCarControllerArcade44));
             car.tag = "Car";
+            Set(car, "maxAngle", 120);
             car.gameObject.AddComponent<CheckpointsController>();
             carTransforms[i] = car.transform;
         }
@@ -317,11 +318,13 @@ public static class Scenes
             Set(car, "aiPlayer", car != player);
             if (name == "PhCarController")
                 Set(car, "maxAngle", 1);
-            if (name == "PhCarController_Scene34")
+            if (name == "PhCarController_Scene37")
             {
-                car.rigidbody.mass = 400;
-                Set(car, "torque", 400);
+                Set(car, "forward", 400);
+                Set(car, "maxSpeed", 30);
             }
+            if (name == "PhCarController_Scene34")
+                car.rigidbody.mass = 50;
         }
         var camera = MakeCamera(new Vector3(0, 30, -30), Vector3.zero);
         camera.gameObject.AddComponent<FollowCamera>();

@@ -43,8 +43,23 @@ public class DriveTests
         return Vector3.Dot(Vector3.right, body.forward + Host.Child(car, "WheelFL").transform.forward + (body.position - start) / 10);
     }
 
+    /// <summary>Whether the AI car, left alone, comes within 5 units of each waypoint in turn, toward lower indices, back to its start.</summary>
+    static bool GoesRound(string name)
+    {
+        Host.Drive(name);
+        var car = Host.Obj("AICar").transform;
+        var passed = 0;
+        for (var step = 0; step < 300 && passed < 8; step++)
+        {
+            Host.Run("wait 0.1");
+            if (Vector3.Distance(car.position, Host.Obj("Waypoint" + (11 - passed) % 8).transform.position) < 5)
+                passed++;
+        }
+        return passed == 8;
+    }
+
     [Fact]
-    public void EachControllerSteersRightOfLeftAndItsAICarHeadsForItsWaypoint()
+    public void EachControllerSteersRightOfLeftAndItsAICarFollowsTheWaypoints()
     {
         foreach (var name in Scenes.Controllers)
         {
@@ -56,11 +71,14 @@ public class DriveTests
                 Host.Drive(name);
                 Host.Run(side == 0 ? "key left" : "key right", "wait 1");
                 steered[side] = Rightward("PlayerCar", Vector3.zero);
-                if (Host.Obj("AICar") != null)
-                    Assert.True(Rightward("AICar", new Vector3(-6, 1, 0)) > 0.1f, name + " AI");
             }
             Assert.True(steered[1] > steered[0] + 0.2f, name + ": " + steered[0] + " " + steered[1]);
         }
+        foreach (var name in new[] { "PhCarController02", "PhCarController_Scene20", "PhCarController_Scene26", "PhCarController_Scene37" })
+            Assert.True(GoesRound(name), name + " AI");
+        Host.Drive("PhCarController_Scene34");
+        Host.Run("wait 2");
+        Assert.True(Host.Obj("AICar").transform.position.x > -5);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop (no such class in Unity): holds the scene's objects, loads scenes
 // through the host's SceneLoader, sends the scripts their messages by name and runs the fixed physics
-// step with its wheel motors and trigger messages.
+// step with its wheel motors and trigger messages. A grounded wheel grips sideways: each step it pushes
+// against a share of the body's sideways slip at the wheel, level with the centre of mass.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,6 +17,8 @@ namespace UnityEngine
         internal static int pendingLevel = -1;
         public static bool quit;
         static double accumulator;
+        /// <summary>The share of a grounded wheel's sideways slip that it takes away each fixed step.</summary>
+        const float Grip = 0.05f;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -107,9 +110,13 @@ namespace UnityEngine
             foreach (var c in colliders.ToArray())
             {
                 var wheel = c as WheelCollider;
-                if (wheel == null || !wheel.live || wheel.motorTorque == 0 || wheel.attachedRigidbody == null || !wheel.isGrounded)
+                if (wheel == null || !wheel.live || wheel.attachedRigidbody == null || !wheel.isGrounded)
                     continue;
-                wheel.attachedRigidbody.AddForceAtPosition(wheel.transform.forward * (wheel.motorTorque / wheel.radius), wheel.transform.position);
+                var body = wheel.attachedRigidbody;
+                var at = wheel.transform.position - body.transform.up * Vector3.Dot(wheel.transform.position - body.worldCenterOfMass, body.transform.up);
+                var slip = Vector3.Dot(body.velocity + Vector3.Cross(body.angularVelocity, at - body.worldCenterOfMass), wheel.transform.right);
+                body.AddForceAtPosition(wheel.transform.right * (-slip * Grip * body.mass / dt), at);
+                body.AddForceAtPosition(wheel.transform.forward * (wheel.motorTorque / wheel.radius), wheel.transform.position);
             }
             foreach (var c in components.ToArray())
                 if (c is Rigidbody && c.gameObject.active)
