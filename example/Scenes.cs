@@ -320,8 +320,8 @@ public static class Scenes
                 Set(car, "maxAngle", 1);
             if (name == "PhCarController_Scene37")
             {
-                Set(car, "forward", 400);
-                Set(car, "maxSpeed", 30);
+                Set(car, "forward", 250);
+                Set(car, "maxSpeed", 40);
             }
             if (name == "PhCarController_Scene34")
                 car.rigidbody.mass = 50;
