@@ -36,11 +36,11 @@ public class DriveTests
         Assert.Equal(new Vector3(0, -0.5f, 0.3f), Host.Obj("PlayerCar").GetComponent<Rigidbody>().centerOfMass);
     }
 
-    /// <summary>How far right of its start the car heads, drives and points its front wheels.</summary>
-    static float Rightward(string car, Vector3 start)
+    /// <summary>How far right the player's car, started at the origin, heads, drives and points its front wheels.</summary>
+    static float Rightward()
     {
-        var body = Host.Obj(car).transform;
-        return Vector3.Dot(Vector3.right, body.forward + Host.Child(car, "WheelFL").transform.forward + (body.position - start) / 10);
+        var body = Host.Obj("PlayerCar").transform;
+        return Vector3.Dot(Vector3.right, body.forward + Host.Child("PlayerCar", "WheelFL").transform.forward + body.position / 10);
     }
 
     /// <summary>Whether the AI car, left alone, comes within 5 units of each waypoint in turn, toward lower indices, back to its start.</summary>
@@ -70,7 +70,7 @@ public class DriveTests
             {
                 Host.Drive(name);
                 Host.Run(side == 0 ? "key left" : "key right", "wait 1");
-                steered[side] = Rightward("PlayerCar", Vector3.zero);
+                steered[side] = Rightward();
             }
             Assert.True(steered[1] > steered[0] + 0.2f, name + ": " + steered[0] + " " + steered[1]);
         }
