@@ -33,7 +33,7 @@ public class CupGoOnButton : MonoBehaviour
                     mouseAvailabe = true;
                 }
             }
-            if (mouseAvailable && !(Input.GetMouseButtonUp(0)))
+            if (mouseAvailable && Input.GetMouseButton(0))
             {
                 mouseAvailabe = true;
             }
@@ -60,7 +60,7 @@ public class CupGoOnButton : MonoBehaviour
                 }
             }
         }
-        if (ready)
+        else
         {
             var screenPosition = default(Vector2);
             var gotAPosition = false;

@@ -39,9 +39,11 @@ public class PodiumTests
         Podium(new[] { 0, 1, 2, 3 }, new[] { 0, 1, 2, 3 });
         Host.Run("click GoOn");
         Assert.Equal(0, Application.loadedLevel);
-        Podium(new[] { 0, 1, 2, 3 }, new[] { 0, 1, 2, 3 });
+        Host.Load(2);
         Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = Camera.main.WorldToScreenPoint(Host.Obj("GoOn").transform.position) } };
         Host.Run("wait 0.1");
+        Assert.Equal(2, Application.loadedLevel);
+        Host.Run("tap GoOn");
         Assert.Equal(2, Application.loadedLevel);
         Host.Run("tap GoOn");
         Assert.Equal(0, Application.loadedLevel);

@@ -34,6 +34,7 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition;
         public static bool mouseReleased;
+        public static bool mouseHeld;
         public static Touch[] touches = new Touch[0];
         public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         public static Vector3 acceleration;
@@ -43,6 +44,11 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             return touches[index];
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && mouseHeld;
         }
 
         public static bool GetMouseButtonUp(int button)
