@@ -106,8 +106,8 @@ public class PhCarControllerArcade40 : MonoBehaviour
         if (frontRightMotor.isGrounded || frontLeftMotor.isGrounded)
         {
             // Direccion
-            rb.AddForceAtPosition(frontLeftMotor.transform.right * angleToTurn - frontLeftMotor.transform.forward * Mathf.Sign(angleToTurn), wheelFL);
-            rb.AddForceAtPosition(frontRightMotor.transform.right * angleToTurn - frontRightMotor.transform.forward * Mathf.Sign(angleToTurn), wheelFR);
+            rb.AddForceAtPosition(frontLeftMotor.transform.right * angleToTurn - frontLeftMotor.transform.forward * Mathf.Abs(TURN_DIRECTION), wheelFL);
+            rb.AddForceAtPosition(frontRightMotor.transform.right * angleToTurn - frontRightMotor.transform.forward * Mathf.Abs(TURN_DIRECTION), wheelFR);
             // Huelga
             float rotationAngle = Vector3.Dot(rb.angularVelocity, rb.transform.up);
             // Damps yaw spin with torque opposite 50 times the current yaw rate.

@@ -82,6 +82,20 @@ public class DriveTests
     }
 
     [Fact]
+    public void Arcade40TurnsLeftAndRightAlike()
+    {
+        var ends = new Vector3[2];
+        foreach (var side in new[] { 0, 1 })
+        {
+            Host.Drive("PhCarControllerArcade40");
+            Host.Run(side == 0 ? "key left" : "key right", "wait 1");
+            ends[side] = Host.Obj("PlayerCar").transform.position;
+        }
+        Assert.Equal(-ends[0].x, ends[1].x, 2);
+        Assert.Equal(ends[0].z, ends[1].z, 2);
+    }
+
+    [Fact]
     public void Scene38bak1TiltsTheCarToTheGroundAndPushesItAhead()
     {
         Host.Drive("PhCarControllerScene38bak1");
