@@ -209,23 +209,23 @@ public static class Scenes
         var center = new Vector3(0, 1, 0);
         var waypoints = Waypoints(center, 30, 12);
         var checkpoints = Make("Checkpoints", null, Vector3.zero);
-        for (var i = 0; i < 12; i++)
+        for (var i = 11; i >= 0; i--)
         {
             Vector3 from = Waypoint(center, 30, i, 12), to = Waypoint(center, 30, (i + 1) % 12, 12);
             var piece = Make("Track" + i, null, (from + to) / 2);
             piece.transform.rotation = Quaternion.LookRotation(to - from, Vector3.up);
             piece.layer = 15;
             Box(piece, new Vector3(8, 6, (to - from).magnitude + 4), true);
-            if (i % 3 != 0)
+            if (i % 3 != 2)
                 continue;
-            var line = Make(i == 0 ? "FinishLine" : "Checkpoint" + (4 - i / 3), checkpoints.transform, (from + to) / 2);
-            line.tag = i == 0 ? "FinishLine" : "Checkpoint";
+            var line = Make(i == 11 ? "FinishLine" : "Checkpoint" + (3 - i / 3), checkpoints.transform, (from + to) / 2);
+            line.tag = i == 11 ? "FinishLine" : "Checkpoint";
             line.transform.rotation = piece.transform.rotation;
             Box(line, new Vector3(14, 6, 1), true);
         }
         var cars = Make("Cars", null, Vector3.zero);
-        var start = (Waypoint(center, 30, 0, 12) + Waypoint(center, 30, 1, 12)) / 2;
-        var ahead = (Waypoint(center, 30, 0, 12) - Waypoint(center, 30, 1, 12)).normalized;
+        var start = (Waypoint(center, 30, 11, 12) + Waypoint(center, 30, 0, 12)) / 2;
+        var ahead = (Waypoint(center, 30, 11, 12) - Waypoint(center, 30, 0, 12)).normalized;
         var side = Vector3.Cross(Vector3.up, ahead);
         var carTransforms = new Transform[4];
         for (var i = 0; i < 4; i++)

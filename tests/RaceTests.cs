@@ -254,6 +254,12 @@ public class RaceTests
     {
         Assert.Equal(new[] { 3, 2, 1, 0 }, FinishRaceWith(3, new[] { 0, 0, 1, 0 }, new[] { true, false, false }, "Waypoint3", "Waypoint8", "Waypoint8", "Waypoint8"));
         Assert.Equal(new[] { 2, 1, 3, 0 }, FinishRaceWith(-1, new[] { 0, 0, 0, 0 }, new[] { false, false, false }, "Waypoint8", "Waypoint4", "Waypoint11", "Waypoint3"));
+        Start();
+        GlobalProperties.showFlag = true;
+        Host.Visit("Car3", "Checkpoint1", "Checkpoint2");
+        Host.Visit("Car2", "Checkpoint1");
+        Host.Run("click FinishRace");
+        Assert.Equal(new[] { 2, 3, 1, 0 }, GlobalProperties.finishOrder);
     }
 
     [Fact]
