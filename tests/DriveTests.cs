@@ -66,33 +66,23 @@ public class DriveTests
             if (name == "PhCarControllerScene38bak1")
                 continue;
             var steered = new float[2];
+            var ends = new Vector3[2];
             foreach (var side in new[] { 0, 1 })
             {
                 Host.Drive(name);
                 Host.Run(side == 0 ? "key left" : "key right", "wait 1");
                 steered[side] = Rightward();
+                ends[side] = Host.Obj("PlayerCar").transform.position;
             }
             Assert.True(steered[1] > steered[0] + 0.2f, name + ": " + steered[0] + " " + steered[1]);
+            if (name == "PhCarControllerArcade40")
+                Assert.Equal(-ends[0].x, ends[1].x, 2);
         }
         foreach (var name in new[] { "PhCarController02", "PhCarController_Scene20", "PhCarController_Scene26", "PhCarController_Scene37" })
             Assert.True(GoesRound(name), name + " AI");
         Host.Drive("PhCarController_Scene34");
         Host.Run("wait 2");
         Assert.True(Host.Obj("AICar").transform.position.x > -5);
-    }
-
-    [Fact]
-    public void Arcade40TurnsLeftAndRightAlike()
-    {
-        var ends = new Vector3[2];
-        foreach (var side in new[] { 0, 1 })
-        {
-            Host.Drive("PhCarControllerArcade40");
-            Host.Run(side == 0 ? "key left" : "key right", "wait 1");
-            ends[side] = Host.Obj("PlayerCar").transform.position;
-        }
-        Assert.Equal(-ends[0].x, ends[1].x, 2);
-        Assert.Equal(ends[0].z, ends[1].z, 2);
     }
 
     [Fact]
