@@ -50,12 +50,12 @@ public class PhCarControllerArcade43 : MonoBehaviour
 		frontFactor = 0.13f;
 	}
 
-	public virtual new void Start()
+	public virtual void Start()
 	{
 		iPhoneSettings.screenOrientation = iPhoneScreenOrientation.LandscapeLeft;
 	}
 
-	public virtual new void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		float steer = 0f;
 		if (Input.GetKey(KeyCode.RightArrow))
@@ -142,7 +142,7 @@ public class PhCarControllerArcade43 : MonoBehaviour
 		bumpersRR.position = rearRightPos;
 	}
 
-	public virtual new Vector3 wheelPosition(WheelCollider wc2)
+	public virtual Vector3 wheelPosition(WheelCollider wc2)
 	{
 		RaycastHit hit = default(RaycastHit);
 		// Ray length covers full suspension travel plus wheel radius; a hit places the wheel
@@ -155,7 +155,7 @@ public class PhCarControllerArcade43 : MonoBehaviour
 		return wc2.transform.position - wc2.transform.up * wc2.suspensionDistance;
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

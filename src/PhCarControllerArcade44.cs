@@ -79,7 +79,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		line_min_v = new Vector3(0f, 0f, 0f);
 	}
 
-	public virtual new void Start()
+	public virtual void Start()
 	{
 		iPhoneSettings.screenOrientation = iPhoneScreenOrientation.Portrait;
 		checkpointsController = (CheckpointsController)gameObject.GetComponentInChildren(typeof(CheckpointsController));
@@ -91,7 +91,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 	/// Returns the vector from p to its perpendicular foot on the line through lp along lv; lv must
 	/// be non-zero or normalized yields zero and the result is just lp - p.
 	/// </summary>
-	public virtual new Vector3 deltaPointLine(Vector3 lp, Vector3 lv, Vector3 p)
+	public virtual Vector3 deltaPointLine(Vector3 lp, Vector3 lv, Vector3 p)
 	{
 		Vector3 offset = lp - p;
 		Vector3 result = offset;
@@ -101,7 +101,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		return result - along;
 	}
 
-	public virtual new void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		if (!aiPlayer)
 		{
@@ -343,7 +343,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 	/// Does nothing until both waypoints and started are set. Lifts the car 2 units above the track
 	/// and faces it toward line_min_p - line_min_v, with all motion cleared.
 	/// </summary>
-	public virtual new void reset()
+	public virtual void reset()
 	{
 		if (waypoints != null && started)
 		{
@@ -357,7 +357,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		}
 	}
 
-	public virtual new Vector3 wheelPosition(WheelCollider wc2)
+	public virtual Vector3 wheelPosition(WheelCollider wc2)
 	{
 		RaycastHit hit = default(RaycastHit);
 		if (Physics.Raycast(wc2.transform.position, -wc2.transform.up, out hit, wc2.suspensionDistance + wc2.radius))
@@ -367,7 +367,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		return wc2.transform.position - wc2.transform.up * wc2.suspensionDistance;
 	}
 
-	public virtual new void checkInputForReset(Collider coll)
+	public virtual void checkInputForReset(Collider coll)
 	{
 		// Layer 15 must be present within 0.1 units of the car's origin; if it is absent the car
 		// is reset at once and input is not read this step.
@@ -416,7 +416,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		}
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

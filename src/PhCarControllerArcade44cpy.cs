@@ -46,12 +46,12 @@ public class PhCarControllerArcade44cpy : MonoBehaviour
 		frontFactor = 0.13f;
 	}
 
-	public virtual new void Start()
+	public virtual void Start()
 	{
 		iPhoneSettings.screenOrientation = iPhoneScreenOrientation.LandscapeLeft;
 	}
 
-	public virtual new void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		float steer = 0f;
 		if (Input.GetKey(KeyCode.RightArrow))
@@ -129,7 +129,7 @@ public class PhCarControllerArcade44cpy : MonoBehaviour
 		bumpersRR.position = rearRightPos;
 	}
 
-	public virtual new Vector3 wheelPosition(WheelCollider wc2)
+	public virtual Vector3 wheelPosition(WheelCollider wc2)
 	{
 		RaycastHit hit = default(RaycastHit);
 		if (Physics.Raycast(wc2.transform.position, -wc2.transform.up, out hit, wc2.suspensionDistance + wc2.radius))
@@ -139,7 +139,7 @@ public class PhCarControllerArcade44cpy : MonoBehaviour
 		return wc2.transform.position - wc2.transform.up * wc2.suspensionDistance;
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }
