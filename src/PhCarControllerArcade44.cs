@@ -210,7 +210,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 				Touch touch = Input.GetTouch(0);
 				if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began)
 				{
-					float touchX = touch.position.x / (float)Screen.width;
+					float touchX = touch.position.x / Screen.width;
 					steer = ((!(touchX <= 0.5f)) ? 1 : (-1));
 				}
 			}
@@ -396,7 +396,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		}
 		if (mouseAvailable)
 		{
-			pointer = (Vector2)Input.mousePosition;
+			pointer = Input.mousePosition;
 			hasPointer = true;
 			if (Input.GetMouseButtonUp(0))
 			{
@@ -405,7 +405,7 @@ public class PhCarControllerArcade44 : MonoBehaviour
 		}
 		if (hasPointer)
 		{
-			Ray ray = Camera.main.ScreenPointToRay((Vector3)pointer);
+			Ray ray = Camera.main.ScreenPointToRay(pointer);
 			RaycastHit hit = default(RaycastHit);
 			// A reset needs both a ray hit on the given collider and a release this step, so it
 			// fires on lifting a finger or mouse button over the car.

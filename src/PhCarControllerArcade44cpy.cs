@@ -67,7 +67,7 @@ public class PhCarControllerArcade44cpy : MonoBehaviour
 			Touch touch = Input.GetTouch(0);
 			if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began)
 			{
-				float touchX = touch.position.x / (float)Screen.width;
+				float touchX = touch.position.x / Screen.width;
 				steer = ((!(touchX <= 0.5f)) ? 1 : (-1));
 			}
 		}
