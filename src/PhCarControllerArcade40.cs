@@ -44,8 +44,6 @@ public class PhCarControllerArcade40 : MonoBehaviour
 	
 	public virtual void FixedUpdate()
     {
-        Vector3 dir = Vector3.zero;
-
         float TURN_DIRECTION = 0;
         
         if (Input.GetKey(KeyCode.RightArrow))

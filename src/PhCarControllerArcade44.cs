@@ -94,11 +94,10 @@ public class PhCarControllerArcade44 : MonoBehaviour
 	public virtual Vector3 deltaPointLine(Vector3 lp, Vector3 lv, Vector3 p)
 	{
 		Vector3 offset = lp - p;
-		Vector3 result = offset;
 		Vector3 direction = lv.normalized;
 		float projection = Vector3.Dot(offset, direction);
 		Vector3 along = direction * projection;
-		return result - along;
+		return offset - along;
 	}
 
 	public virtual void FixedUpdate()

@@ -51,7 +51,6 @@ public class PhCarControllerArcade45 : MonoBehaviour
 	
 	public virtual void FixedUpdate()
 	{
-		Vector3 tilt = Vector3.zero;
 		float h = 0;
 		
 		if (Input.GetKey(KeyCode.RightArrow))

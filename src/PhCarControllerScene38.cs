@@ -89,9 +89,6 @@ public class PhCarControllerScene38 : MonoBehaviour
 		
 		if (fhit1 || lhit1 || hit1)
 		{
-			Vector3 u = c - f;
-			Vector3 v = l - f;
-			
 			// a runs from the rear midpoint to the front point and s spans the rear pair, so their
 			// cross product is the ground normal used as up.
 			Vector3 a = f - (l + c) * 0.5f;
