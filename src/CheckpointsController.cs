@@ -23,7 +23,7 @@ public class CheckpointsController : MonoBehaviour
     {
         // With no checkpoints assigned the flag array is empty, so any finish-line pass counts as
         // a full lap.
-        if (!System.Object.ReferenceEquals(checkpoints, null))
+        if (checkpoints != null)
         {
             checkedx = new bool[checkpoints.length];
         }
@@ -63,7 +63,7 @@ public class CheckpointsController : MonoBehaviour
 
     public virtual void checkpointCollision(Collider collider)
     {
-        if (System.Object.ReferenceEquals(checkpoints, null))
+        if (checkpoints == null)
         {
             return;
         }

@@ -28,7 +28,7 @@ public class CupGoOnButton : MonoBehaviour
             if (0 < Input.touchCount)
             {
                 var touch = Input.GetTouch(0);
-                if (!((((touch.phase == TouchPhase.Ended) || ((touch.phase == TouchPhase.Canceled))))))
+                if (!(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled))
                 {
                     mouseAvailabe = true;
                 }
