@@ -24,21 +24,21 @@ public class CupGoOnButton : MonoBehaviour
         if (!(ready))
         {
             // True while a touch or mouse press is still held from before this screen.
-            var mouseAvailabe = false;
+            var pressHeld = false;
             if (0 < Input.touchCount)
             {
                 var touch = Input.GetTouch(0);
                 if (!(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled))
                 {
-                    mouseAvailabe = true;
+                    pressHeld = true;
                 }
             }
             if (mouseAvailable && Input.GetMouseButton(0))
             {
-                mouseAvailabe = true;
+                pressHeld = true;
             }
             // No input pending, so the button is armed at once.
-            if (!(mouseAvailabe))
+            if (!(pressHeld))
             {
                 ready = true;
             }
