@@ -97,10 +97,10 @@ public class CheckpointsController : MonoBehaviour
                 // earlier ones marked.
                 resetChecked();
                 round++;
-                // Exactly 3 laps finish the race; further laps never call finishe again.
+                // Exactly 3 laps finish the race; further laps never call finish again.
                 if (round == 3)
                 {
-                    finishe();
+                    finish();
                 }
             }
         }
@@ -109,7 +109,7 @@ public class CheckpointsController : MonoBehaviour
     /// <summary>
     /// After finishing, steering stays on for half a second more.
     /// </summary>
-    public virtual void finishe()
+    public virtual void finish()
     {
         finished = true;
         steerableCountdown = 0.5f;
