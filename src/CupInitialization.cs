@@ -22,10 +22,10 @@ public class CupInitialization : MonoBehaviour
         {
             // finishOrder is indexed by race car and holds its place; that place picks the podium
             // slot.
-            var toshow = GlobalProperties.finishOrder[i];
-            if (toshow > -1)
+            var place = GlobalProperties.finishOrder[i];
+            if (place > -1)
             {
-                var carGameObject = carGameObjects[toshow] as GameObject;
+                var carGameObject = carGameObjects[place] as GameObject;
                 var meshRenderer = carGameObject.GetComponentInChildren(typeof(MeshRenderer)) as MeshRenderer;
                 // carTypes is indexed by race car too, so the texture follows the car in that
                 // slot.

@@ -36,15 +36,15 @@ public class FinishRaceButton : ButtonTemplate
     public override void callbackButtonTemplate()
     {
         // Counts cars already placed; the next free place starts there.
-        var counterx = 0;
+        var placed = 0;
         for (var i = 0; i < 4; i++)
         {
-            var toshow = GlobalProperties.finishOrder[i];
-            if (toshow > -1)
-                counterx++;
+            var place = GlobalProperties.finishOrder[i];
+            if (place > -1)
+                placed++;
         }
         // Each pass picks the leading unplaced car and gives it place s.
-        for (var s = counterx; s < 4; s++)
+        for (var s = placed; s < 4; s++)
         {
             var index = -1;
             var round = 0;
