@@ -27,11 +27,11 @@ public class TrackChooser : MonoBehaviour {
         int currentTrack = GlobalProperties.currentTrack;
         Vector2 pos = default(Vector2);
         bool avail = false;
-        bool reset = false;
+        bool clickHappened = false;
         if (Input.touchCount > 0) {
             mouseAvailable = false;
             Touch touch = Input.GetTouch(0);
-            reset = (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended);
+            clickHappened = (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended);
             pos = touch.position;
             avail = true;
         } else
@@ -41,7 +41,7 @@ public class TrackChooser : MonoBehaviour {
             pos = Input.mousePosition;
             avail = true;
             if (Input.GetMouseButtonUp(0))
-                reset = true;
+                clickHappened = true;
         }
         if (avail) {
             Ray ray = Camera.main.ScreenPointToRay(pos);
@@ -50,14 +50,14 @@ public class TrackChooser : MonoBehaviour {
                 leftTextMesh.color = Color.white;
                 // A release over an arrow moves one track; both colliders are tested, so
                 // overlapping ones cancel out.
-                if (reset)
+                if (clickHappened)
                     currentTrack--;
             } else
                 leftTextMesh.color = initialColor;
 
             if (rightCollider.Raycast(ray, out hit, Mathf.Infinity)) {
                 rightTextMesh.color = Color.white;
-                if (reset)
+                if (clickHappened)
                     currentTrack++;
             } else
                 rightTextMesh.color = initialColor;
