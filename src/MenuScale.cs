@@ -63,15 +63,15 @@ public class MenuScale : MonoBehaviour
         
         // Viewport corners projected 30 units in front of the camera; indicators are offset inward
         // from them.
-        Vector3 delta3 = cam.ViewportToWorldPoint(new Vector3(0, 0, 30));
+        Vector3 bottomLeft = cam.ViewportToWorldPoint(new Vector3(0, 0, 30));
         
-        Vector3 delta3Right = cam.ViewportToWorldPoint(new Vector3(1, 0, 30));
-        Vector3 delta3Up = cam.ViewportToWorldPoint(new Vector3(0, 1, 30));
+        Vector3 bottomRight = cam.ViewportToWorldPoint(new Vector3(1, 0, 30));
+        Vector3 topLeft = cam.ViewportToWorldPoint(new Vector3(0, 1, 30));
         
-        arrowLeft.position = delta3 + cam.transform.right * 1.5f + cam.transform.up * 1.5f;
-        arrowRight.position = delta3Right - cam.transform.right * 1.5f + cam.transform.up * 1.5f;
-        lamps.position = delta3Up + cam.transform.right * 3.0f - cam.transform.up * 2.0f;
-        flag.position = delta3Up + cam.transform.right * 2.0f - cam.transform.up * 3.0f;
+        arrowLeft.position = bottomLeft + cam.transform.right * 1.5f + cam.transform.up * 1.5f;
+        arrowRight.position = bottomRight - cam.transform.right * 1.5f + cam.transform.up * 1.5f;
+        lamps.position = topLeft + cam.transform.right * 3.0f - cam.transform.up * 2.0f;
+        flag.position = topLeft + cam.transform.right * 2.0f - cam.transform.up * 3.0f;
         flag.gameObject.active = false;
 	}
 
