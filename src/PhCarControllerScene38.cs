@@ -59,7 +59,7 @@ public class PhCarControllerScene38 : MonoBehaviour
 		// turns the body.
 		Transform t = rigidbody.transform;
 		
-		float yOffset = 0.5f;
+		float forwardOffset = 0.5f;
 
 		float sideOffset = 0.5f;
 		
@@ -70,30 +70,30 @@ public class PhCarControllerScene38 : MonoBehaviour
 		
 		// Three rays in a triangle, one ahead and two behind either side; each falls back to its
 		// start point when it misses.
-		Vector3 f = t.position + t.forward * yOffset;
+		Vector3 f = t.position + t.forward * forwardOffset;
 		fhit1 = Physics.Raycast(f, -t.up, out fhit, maxDistance);
 		
 		RaycastHit lhit;
 		bool lhit1;
-		Vector3 l = t.position - t.forward * yOffset - t.right * sideOffset;
+		Vector3 l = t.position - t.forward * forwardOffset - t.right * sideOffset;
 		lhit1 = Physics.Raycast(l, -t.up, out lhit, maxDistance);
 		
-		RaycastHit hit;
-		bool hit1;
-		Vector3 c = t.position - t.forward * yOffset + t.right * sideOffset;
-		hit1 = Physics.Raycast(c, -t.up, out hit, maxDistance);
+		RaycastHit rhit;
+		bool rhit1;
+		Vector3 r = t.position - t.forward * forwardOffset + t.right * sideOffset;
+		rhit1 = Physics.Raycast(r, -t.up, out rhit, maxDistance);
 		
 		if (fhit1) f = fhit.point;
 		if (lhit1) l = lhit.point;
-		if (hit1) c = hit.point;
+		if (rhit1) r = rhit.point;
 		
-		if (fhit1 || lhit1 || hit1)
+		if (fhit1 || lhit1 || rhit1)
 		{
 			// a runs from the rear midpoint to the front point and s spans the rear pair, so their
 			// cross product is the ground normal used as up.
-			Vector3 a = f - (l + c) * 0.5f;
+			Vector3 a = f - (l + r) * 0.5f;
 			
-			Vector3 s = l - c;
+			Vector3 s = l - r;
 		
 			Vector3 n = Vector3.Cross(s, a);
 		
