@@ -119,23 +119,23 @@ public class PhCarController02 : MonoBehaviour
 
         this.lastSteer = horizontalSteer;
 
-        float isHighSpeed = rb.velocity.magnitude / maxSpeed;
-        if (isHighSpeed < 0.0f)
-            isHighSpeed = 0.0f;
-        if (isHighSpeed > 1.0f)
-            isHighSpeed = 1.0f;
+        float steerScale = rb.velocity.magnitude / maxSpeed;
+        if (steerScale < 0.0f)
+            steerScale = 0.0f;
+        if (steerScale > 1.0f)
+            steerScale = 1.0f;
         // Speed ratio clamped to 0..1 then mapped to 1..0.2, so steering weakens with speed; full
         // speed gives 0.2.
-        isHighSpeed = 1.0f - isHighSpeed * 0.8f;
+        steerScale = 1.0f - steerScale * 0.8f;
         
         
-        float isHighSpeed2 = 1.0f;
+        float steerBoost = 1.0f;
         // Above 0.7, i.e. below about 37.5% of maxSpeed, steering is boosted 1.5x, up to 1.5 at
         // standstill.
-        if (isHighSpeed > 0.7f)
-            isHighSpeed2 = 1.5f;
+        if (steerScale > 0.7f)
+            steerBoost = 1.5f;
         
-        horizontalSteer = horizontalSteer * isHighSpeed * isHighSpeed2;
+        horizontalSteer = horizontalSteer * steerScale * steerBoost;
         
         // Direccion
         frontLeftMotor.transform.rotation = rb.transform.rotation;
@@ -145,11 +145,11 @@ public class PhCarController02 : MonoBehaviour
         frontRightMotor.transform.RotateAround(frontRightMotor.transform.position, frontRightMotor.transform.up, steerAngle * horizontalSteer);
 
 		// Fuerza
-        if (rb.velocity.magnitude < maxSpeed && ((horizontalSteer == 0 || isHighSpeed > 0.7f) || (rb.velocity.magnitude < (maxSpeed * 0.5f)))){
+        if (rb.velocity.magnitude < maxSpeed && ((horizontalSteer == 0 || steerScale > 0.7f) || (rb.velocity.magnitude < (maxSpeed * 0.5f)))){
     			// Torque is halved when slow, but drive is cut while turning at more than half
     			// maxSpeed.
     			float torqueFactor = 1.0f;
-    			if (isHighSpeed > 0.7f)
+    			if (steerScale > 0.7f)
     			  torqueFactor = 0.5f;
     			frontLeftMotor.motorTorque = torque * torqueFactor;
     			frontRightMotor.motorTorque = torque * torqueFactor;

@@ -84,13 +84,13 @@ public class PhCarController_Scene20 : MonoBehaviour
 			int i_min = -1;
 			float d_min = 0;
             
-			Vector3 rr = rb.transform.position;
+			Vector3 carPosition = rb.transform.position;
 			for (int i = 0; i < waypoints.length; i++)
 			{
 				Transform w = waypoints[i] as Transform;
 				Vector3 wp = w.transform.position;
 				
-				float d = Vector3.Distance(wp, rr);
+				float d = Vector3.Distance(wp, carPosition);
 				
 				// Both branches assign the same values, so the nearest waypoint wins no matter
 				// what last_min_i holds.
@@ -123,11 +123,11 @@ public class PhCarController_Scene20 : MonoBehaviour
             
 			// Signed sideways distance to the waypoint; within about 0.707 units either side the
 			// AI drives straight.
-			float hit = Vector3.Dot(right, u);
+			float side = Vector3.Dot(right, u);
             
-			if (hit < -0.707f)
+			if (side < -0.707f)
 				steer = -1;
-			else if (hit > 0.707f)
+			else if (side > 0.707f)
 				steer = 1;
 			else
 				steer = 0;

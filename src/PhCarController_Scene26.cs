@@ -87,13 +87,13 @@ public class PhCarController_Scene26 : MonoBehaviour
 			int i_min = -1;
 			float d_min = 0;
             
-			Vector3 rr = rb.transform.position;
+			Vector3 carPosition = rb.transform.position;
 			for (int i = 0; i < waypoints.length; i++)
 			{
 				Transform w = waypoints[i] as Transform;
 				Vector3 wp = w.transform.position;
 				
-				float d = Vector3.Distance(wp, rr);
+				float d = Vector3.Distance(wp, carPosition);
 				
 				// Both branches do the same, so the result is the plain nearest waypoint.
 				if (i_min == -1 || d < d_min)
@@ -124,11 +124,11 @@ public class PhCarController_Scene26 : MonoBehaviour
             
 			// Signed sideways distance in world units; AI steers only when the waypoint is more
 			// than 0.707 units off-axis.
-			float hit = Vector3.Dot(right, u);
+			float side = Vector3.Dot(right, u);
             
-			if (hit < -0.707f)
+			if (side < -0.707f)
 				steer = -1;
-			else if (hit > 0.707f)
+			else if (side > 0.707f)
 				steer = 1;
 			else
 				steer = 0;

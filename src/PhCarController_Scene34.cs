@@ -97,10 +97,10 @@ public class PhCarController_Scene34 : MonoBehaviour {
             // The dot product is not normalised, so the 0.707 thresholds compare against distance
             // times sideways cosine; a far waypoint triggers steering at smaller angles than a
             // near one.
-            float angle = Vector3.Dot(carDir, targetDir);
-            if (angle < -0.707f) {
+            float side = Vector3.Dot(carDir, targetDir);
+            if (side < -0.707f) {
                 dir = -1;
-            } else if (angle > 0.707f) {
+            } else if (side > 0.707f) {
                 dir = 1;
             } else {
                 dir = 0;
@@ -117,17 +117,17 @@ public class PhCarController_Scene34 : MonoBehaviour {
 
         // Maps speed onto 1.0 when stopped down to 0.2 at maxSpeed or above; at half maxSpeed it
         // is 0.6.
-        float speed = rb.velocity.magnitude / maxSpeed;
-        if (speed < 0) speed = 0;
-        if (speed > 1.0f) speed = 1.0f;
-        speed = 1.0f - speed * 0.8f;
+        float steerScale = rb.velocity.magnitude / maxSpeed;
+        if (steerScale < 0) steerScale = 0;
+        if (steerScale > 1.0f) steerScale = 1.0f;
+        steerScale = 1.0f - steerScale * 0.8f;
 
         float speedFactor = 1.0f;
         // Below 37.5% of maxSpeed the factor rises to 1.5, so steering at rest is 1.0 * 1.5 = 1.5.
-        if (speed > 0.7f)
+        if (steerScale > 0.7f)
             speedFactor = 1.5f;
 
-        dir *= speed * speedFactor;
+        dir *= steerScale * speedFactor;
 
         // The steerable wheel colliders are kept aligned with the body, so turning comes only from
         // the sideways force.
@@ -140,13 +140,13 @@ public class PhCarController_Scene34 : MonoBehaviour {
         // not add a torque about com.
         rb.AddForceAtPosition(rb.transform.right * 100000 * Time.deltaTime * dir, com.position);
 
-        if (rb.velocity.magnitude < maxSpeed && (dir == 0 || speed > 0.7f)) {
-            float motorDir = 1.0f;
-            if (speed > 0.7f) motorDir = 0.5f;
-            frontLeftMotor.motorTorque = torque * motorDir;
-            frontRightMotor.motorTorque = torque * motorDir;
-            rearLeftMotor.motorTorque = torque * motorDir;
-            rearRightMotor.motorTorque = torque * motorDir;
+        if (rb.velocity.magnitude < maxSpeed && (dir == 0 || steerScale > 0.7f)) {
+            float torqueFactor = 1.0f;
+            if (steerScale > 0.7f) torqueFactor = 0.5f;
+            frontLeftMotor.motorTorque = torque * torqueFactor;
+            frontRightMotor.motorTorque = torque * torqueFactor;
+            rearLeftMotor.motorTorque = torque * torqueFactor;
+            rearRightMotor.motorTorque = torque * torqueFactor;
         } else {
             frontLeftMotor.motorTorque = 0;
             frontRightMotor.motorTorque = 0;

@@ -86,10 +86,10 @@ public class PhCarController_Scene37 : MonoBehaviour {
 
             // Unnormalised dot product, so the 0.707 thresholds depend on the distance to the
             // waypoint as well as the angle.
-            float angle = Vector3.Dot(carDir, targetDir);
-            if (angle < -0.707f) {
+            float side = Vector3.Dot(carDir, targetDir);
+            if (side < -0.707f) {
                 dir = -1;
-            } else if (angle > 0.707f) {
+            } else if (side > 0.707f) {
                 dir = 1;
             } else {
                 dir = 0;
@@ -102,18 +102,18 @@ public class PhCarController_Scene37 : MonoBehaviour {
             steerTimer += 0.01f;
         lastSteer = dir;
 
-        float speed = rb.velocity.magnitude / maxSpeed;
-        if (speed < 0) speed = 0;
-        if (speed > 1.0f) speed = 1.0f;
-        speed = 1.0f - speed * 0.8f;
+        float steerScale = rb.velocity.magnitude / maxSpeed;
+        if (steerScale < 0) steerScale = 0;
+        if (steerScale > 1.0f) steerScale = 1.0f;
+        steerScale = 1.0f - steerScale * 0.8f;
 
         float speedFactor = 1.0f;
-        if (speed > 0.7f)
+        if (steerScale > 0.7f)
             speedFactor = 1.5f;
 
         // dir now ranges from -1.5 to 1.5 and scales both the sideways force and the rotation
         // below.
-        dir *= speed * speedFactor;
+        dir *= steerScale * speedFactor;
 
 
 
