@@ -75,7 +75,7 @@ public class PhCarControllerArcade45 : MonoBehaviour
 			}
 		}
 		
-		float x = h * maxAngle;
+		float steerAngle = h * maxAngle;
 		
 		// Resetting the wheel transforms to the body's rotation keeps their right axis parallel to
 		// the car, which the side forces below rely on.
@@ -120,20 +120,20 @@ public class PhCarControllerArcade45 : MonoBehaviour
 		
 		if (frontRightMotor.isGrounded || frontLeftMotor.isGrounded)
 		{
-			// f is speed as a share of maxSpeed and is not clamped; above maxSpeed (1 - f) goes
-			// negative and reverses the yaw torque.
-			float f = rb.velocity.magnitude / maxSpeed;
+			// speedRatio is speed as a share of maxSpeed and is not clamped; above maxSpeed
+			// (1 - speedRatio) goes negative and reverses the yaw torque.
+			float speedRatio = rb.velocity.magnitude / maxSpeed;
 			
-			rb.AddForceAtPosition(frontLeftMotor.transform.right * x * f, fl);
-			rb.AddForceAtPosition(frontRightMotor.transform.right * x * f, fr);
+			rb.AddForceAtPosition(frontLeftMotor.transform.right * steerAngle * speedRatio, fl);
+			rb.AddForceAtPosition(frontRightMotor.transform.right * steerAngle * speedRatio, fr);
 			// Yaw is strongest when slow and fades with speed while the lateral forces grow, e.g.
-			// at half speed both terms get 0.5 * x.
-			rb.AddTorque(rb.transform.up * 1 * x * (1 - f));
+			// at half speed both terms get 0.5 * steerAngle.
+			rb.AddTorque(rb.transform.up * 1 * steerAngle * (1 - speedRatio));
 					
-			float t1 = Vector3.Dot(rb.angularVelocity, rb.transform.up);
+			float spin = Vector3.Dot(rb.angularVelocity, rb.transform.up);
 			// Damps spin about the car's up axis in proportion to yaw rate, so steering stops as
 			// soon as input does.
-			rb.AddTorque(-rb.transform.up * t1 * 50);
+			rb.AddTorque(-rb.transform.up * spin * 50);
 		}
 
 		if (!bGround)
