@@ -23,21 +23,21 @@ public class Initialization : MonoBehaviour
     {
         timer = 0;
         var carType = GlobalProperties.currentCar;
-        var others = new Array();
+        var carTypes = new Array();
         // Player's car first, then the other types in order; for example car 2 gives 2,0,1,3.
-        others.push(carType);
+        carTypes.push(carType);
         for (var i = 0; i < 4; i++)
         {
             if (i != carType)
             {
-                others.push(i);
+                carTypes.push(i);
             }
         }
         // Only the first four entries are read below, so this extra push does not change carTypes.
-        others.push(0, new object[] { carType });
+        carTypes.push(0, new object[] { carType });
         for (var i = 0; i < 4; i++)
         {
-            GlobalProperties.carTypes[i] = (int) others[i];
+            GlobalProperties.carTypes[i] = (int) carTypes[i];
         }
         var carGameObjects = new Array();
         if (carsAsParent != null)
@@ -56,7 +56,7 @@ public class Initialization : MonoBehaviour
                 // Only renderers named Car01 get the body texture.
                 if (renderer.gameObject.name == "Car01")
                 {
-                    renderer.material.mainTexture = textures[(int) others[i]];
+                    renderer.material.mainTexture = textures[(int) carTypes[i]];
                 }
             }
         }
