@@ -82,11 +82,11 @@ public class PhCarController02 : MonoBehaviour
             for (int j = 0; j < this.waypoints.length; j++){
 			    Transform waypoint = this.waypoints[j] as Transform;
 				Vector3 pos = waypoint.position;
-				float distance2 = Vector3.Distance(pos, this_pos);
+				float distance = Vector3.Distance(pos, this_pos);
 				
-				if ((min_i == -1) || (distance2 < min_val)){
+				if ((min_i == -1) || (distance < min_val)){
 					min_i = j;
-					min_val = distance2;
+					min_val = distance;
 				}
 			}
 			// Targets the waypoint one index before the nearest, wrapping; nearest 0 of 10 gives
